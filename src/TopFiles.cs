@@ -1,4 +1,5 @@
 using System.Collections.Concurrent;
+using System.IO;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
@@ -72,5 +73,67 @@ public class Data
         public double Val;
         public string FullPath;
         public string Name;
+    }
+
+    public static class MftScanner
+    {
+        // Reading the NTFS master file table needs Windows and administrator rights, so the
+        // files are listed through .NET's own file enumeration instead.
+        public static List<Data> Scan(string folder) => !Directory.Exists(folder) ? new List<Data>() :
+            new DirectoryInfo(folder).EnumerateFiles("*", new EnumerationOptions { RecurseSubdirectories = true, AttributesToSkip = FileAttributes.ReparsePoint })
+                .OrderByDescending(f => f.Length).Take(100)
+                .Select(f => new Data { Val = f.Length, FullPath = f.FullName, Name = f.Name }).ToList();
+
+        // Headless mode --scan FOLDER FILE writes one "size<TAB>full path" line a file.
+        public static bool HandleCommandLine(string[] args)
+        {
+            int i = Array.IndexOf(args, "--scan");
+            if (i < 0 || i + 2 >= args.Length)
+                return false;
+            File.WriteAllLines(args[i + 2], Scan(args[i + 1]).Select(d => $"{d.Val:F0}\t{d.FullPath}"));
+            return true;
+        }
+    }
+
+    public class MainWindow : Window
+    {
+        public bool EnableMftOnStart;
+        readonly TextBox folder = new TextBox { Text = Directory.GetCurrentDirectory() };
+        readonly CheckBox mft = new CheckBox { Content = "MFT" };
+        readonly ListBox list = new ListBox();
+
+        public MainWindow()
+        {
+            Title = "TopFiles";
+            var scan = new Button { Content = "Scan" };
+            scan.Click += (s, e) => Scan();
+            var bar = new DockPanel();
+            DockPanel.SetDock(scan, Dock.Right);
+            DockPanel.SetDock(mft, Dock.Right);
+            bar.Children.Add(scan);
+            bar.Children.Add(mft);
+            bar.Children.Add(folder);
+            var root = new DockPanel();
+            DockPanel.SetDock(bar, Dock.Top);
+            root.Children.Add(bar);
+            root.Children.Add(list);
+            Content = root;
+            Loaded += (s, e) =>
+            {
+                if (EnableMftOnStart)
+                {
+                    mft.IsChecked = true;
+                    Scan();
+                }
+            };
+        }
+
+        // With MFT checked the whole volume of the folder, its root, is scanned.
+        async void Scan()
+        {
+            string path = mft.IsChecked == true ? Path.GetPathRoot(folder.Text) : folder.Text;
+            var files = await Task.Run(() => MftScanner.Scan(path));
+            list.ItemsSource = files.Select(d => $"{d.Val / 1048576:F1} MB  {d.Name}  {d.FullPath}");
+        }
     }
 }
