@@ -4,26 +4,25 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
-using TopFiles;
 
 namespace TopFiles
 {
-    public partial class App : System.Windows.Application
+    public partial class App : Application
     {
         /// <summary>
         /// Startup handler wired from app.xaml. Headless command modes are checked before any
         /// window exists so they can exit without showing UI.
         /// </summary>
-        private void OnStartup(object sender, System.Windows.StartupEventArgs e)
+        private void OnStartup(object sender, StartupEventArgs e)
         {
             // Handle headless modes first (no window)
-            if (TopFiles.MftScanner.HandleCommandLine(e.Args))
+            if (MftScanner.HandleCommandLine(e.Args))
             {
                 Shutdown();
                 return;
             }
             
-            var mw = new TopFiles.MainWindow();
+            var mw = new MainWindow();
             
             // Apply window position/size from command line
             bool enableMft = false;
@@ -43,14 +42,14 @@ namespace TopFiles
                     {
                         // Manual placement is required, otherwise WPF ignores Left and Top and
                         // centers the window.
-                        mw.WindowStartupLocation = System.Windows.WindowStartupLocation.Manual;
+                        mw.WindowStartupLocation = WindowStartupLocation.Manual;
                         mw.Left = left;
                         mw.Top = top;
                         mw.Width = width;
                         mw.Height = height;
                         // Maximized is set after the size, which stays as the restore bounds.
                         if (maximized != 0)
-                            mw.WindowState = System.Windows.WindowState.Maximized;
+                            mw.WindowState = WindowState.Maximized;
                     }
                     // Skips the five values even when one fails to parse, so a bad value is not
                     // re-read as a flag.
