@@ -69,7 +69,7 @@ namespace TopFiles
 
 public class Data
     {
-        public double Val;
+        public double Size;
         public string FullPath;
         public string Name;
     }
@@ -81,7 +81,7 @@ public class Data
         public static List<Data> Scan(string folder) => !Directory.Exists(folder) ? new List<Data>() :
             new DirectoryInfo(folder).EnumerateFiles("*", new EnumerationOptions { RecurseSubdirectories = true, AttributesToSkip = FileAttributes.ReparsePoint })
                 .OrderByDescending(f => f.Length).Take(100)
-                .Select(f => new Data { Val = f.Length, FullPath = f.FullName, Name = f.Name }).ToList();
+                .Select(f => new Data { Size = f.Length, FullPath = f.FullName, Name = f.Name }).ToList();
 
         // Headless mode --scan FOLDER FILE writes one "size<TAB>full path" line a file.
         public static bool HandleCommandLine(string[] args)
@@ -89,7 +89,7 @@ public class Data
             int i = Array.IndexOf(args, "--scan");
             if (i < 0 || i + 2 >= args.Length)
                 return false;
-            File.WriteAllLines(args[i + 2], Scan(args[i + 1]).Select(d => $"{d.Val:F0}\t{d.FullPath}"));
+            File.WriteAllLines(args[i + 2], Scan(args[i + 1]).Select(d => $"{d.Size:F0}\t{d.FullPath}"));
             return true;
         }
     }
@@ -132,7 +132,7 @@ public class Data
         {
             string path = mft.IsChecked == true ? Path.GetPathRoot(folder.Text) : folder.Text;
             var files = await Task.Run(() => MftScanner.Scan(path));
-            list.ItemsSource = files.Select(d => $"{d.Val / 1048576:F1} MB  {d.Name}  {d.FullPath}");
+            list.ItemsSource = files.Select(d => $"{d.Size / 1048576:F1} MB  {d.Name}  {d.FullPath}");
         }
     }
 }
